@@ -390,7 +390,26 @@ namespace CalviMex
 
         internal bool Kill(string apk)
         {
-            return false;
+            if (!UPDateDevicesStatus())
+                return false;
+
+            string cmd = "shell am force-stop " + apk;
+
+            string ret = Execute(cmd, true);
+
+            if (ret == null)
+            {
+                return false;
+            }
+
+            if (ret.Contains("Error") || ret.Contains("error"))
+            {
+                return false;
+            }
+            else
+            {
+                return true;
+            }
         }
 
         /// <summary>
@@ -481,7 +500,16 @@ namespace CalviMex
 
         internal bool ConnectTo(string ip, int port)
         {
-            return false;
+            string cmd = "connect " + ip + ":" + port;
+
+            string ret = Execute(cmd, false);
+
+            if (ret == null)
+            {
+                return false;
+            }
+
+            return ret.Contains("connected to");
         }
 
         /// <summary>
@@ -546,7 +574,7 @@ namespace CalviMex
 
                 Console.WriteLine("cmd: adb " + cmd);
 
-                ProcessStartInfo psi = new ProcessStartInfo("adb.exe ", cmd);
+                ProcessStartInfo psi = new ProcessStartInfo("adb.exe", cmd);
                 
                 psi.ErrorDialog = false;
                 psi.CreateNoWindow = true;

@@ -136,7 +136,7 @@ namespace CalviMex
                // text on standard output, which is why the Java runtime and UnZipXml.dll must be
                // reachable from the startup folder.
                string arg = " -jar UnZipXml.dll " + '\"' + sourFileName + '\"';
-               ProcessStartInfo info = new ProcessStartInfo("java.exe ", arg);
+               ProcessStartInfo info = new ProcessStartInfo("java.exe", arg);
                info.WorkingDirectory = Application.StartupPath;
                info.ErrorDialog = false;
                info.CreateNoWindow = true;

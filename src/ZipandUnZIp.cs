@@ -199,11 +199,12 @@ namespace CalviMex
 
                         gzip.Write(inData, 0, inData.Length);
 
-                        ms.Position = 0;
-                        count = ms.Read(inData, 0, inData.Length);
-
-
+                        // The gzip trailer is written only on Close; ToArray still works on the
+                        // closed stream.
                         gzip.Close();
+
+                        inData = ms.ToArray();
+                        count = inData.Length;
 
                     }
 
