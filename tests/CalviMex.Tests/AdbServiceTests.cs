@@ -20,7 +20,7 @@ namespace CalviMex.Tests
 
         static TestFiles()
         {
-            foreach (string name in new[] { "adb.exe", "java.exe", "UnZipXml.dll" })
+            foreach (string name in new[] { "adb.exe", "UnZipXml.dll" })
             {
                 string target = Path.Combine(Application.StartupPath, name);
                 if (!File.Exists(target))
