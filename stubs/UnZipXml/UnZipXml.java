@@ -13,7 +13,7 @@ import java.util.Map;
 
 public class UnZipXml {
     static final int STRING_POOL = 0x0001, START_NAMESPACE = 0x0100, START_ELEMENT = 0x0102,
-            END_ELEMENT = 0x0103, CDATA = 0x0104;
+            END_ELEMENT = 0x0103;
 
     public static void main(String[] args) throws Exception {
         ByteBuffer b = ByteBuffer.wrap(Files.readAllBytes(Paths.get(args[0]))).order(ByteOrder.LITTLE_ENDIAN);
@@ -57,10 +57,8 @@ public class UnZipXml {
                 sb.append(">\n");
             } else if (type == END_ELEMENT) {
                 sb.append("  ".repeat(--depth)).append("</").append(strings[b.getInt(pos + 20)]).append(">\n");
-            } else if (type == CDATA) {
-                sb.append("  ".repeat(depth)).append(escape(strings[b.getInt(pos + 16)])).append('\n');
             }
-            // RESOURCE_MAP and END_NAMESPACE add nothing to the text.
+            // The resource-id map and namespace ends add nothing to the text.
         }
         return sb.toString();
     }
