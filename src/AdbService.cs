@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using System.IO;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 
 namespace CalviMex
 {
@@ -79,7 +80,8 @@ namespace CalviMex
         }
 
         /// <summary>
-        /// Only SetWorkDevice writes this and only StartUp reads it.
+        /// Only SetWorkDevice writes this. StartUp reads it, and Execute sends device-bound
+        /// commands to it while it is online.
         /// </summary>
         private string workDevice;
 
@@ -139,7 +141,7 @@ namespace CalviMex
             }
             else if(ret.Contains("error: device not found"))
             {
-                Console.WriteLine(ret[1]);
+                Console.WriteLine(ret);
                 throw new DeviceOffLine();
             }
            else if(ret.Contains("error: can not bind socket"))
@@ -444,15 +446,15 @@ namespace CalviMex
 
 
         /// <summary>
-        /// Paths are not quoted, so a path with a space is split into separate adb arguments.
-        /// Success means the output lacks "failed".
+        /// Paths are quoted, so a path with a space stays one adb argument. Success means the
+        /// output lacks "failed".
         /// </summary>
         internal bool Push(string local,string remote)
         {
             if (!UPDateDevicesStatus())
                 return false;
 
-            string cmd = "push " + local + " " + remote;
+            string cmd = "push \"" + local + "\" \"" + remote + "\"";
 
             string ret = Execute(cmd,true);
 
@@ -479,7 +481,7 @@ namespace CalviMex
             if (!UPDateDevicesStatus())
                 return false;
 
-            string cmd = "pull "+ remote +" "+ local;
+            string cmd = "pull \""+ remote +"\" \""+ local + "\"";
             
             string ret = Execute(cmd, true);
 
@@ -563,12 +565,15 @@ namespace CalviMex
                 if (usingDevice)
                 {
                     // Listing devices here may restart adb if any device is offline. With more
-                    // than one listed device, online or offline, the first one is targeted with
-                    // -s.
+                    // than one listed device, -s targets the work device while it is online, else
+                    // the first online device.
                     List<Device> ds = GetAvailableDevices();
                     if (ds != null && ds.Count > 1)
                     {
-                        cmd = "-s " + ds[0].name + " " + cmd;
+                        Device target = onLineDevices.Find(delegate(Device d) { return d.name == workDevice; });
+                        if (target == null)
+                            target = onLineDevices.Count > 0 ? onLineDevices[0] : ds[0];
+                        cmd = "-s " + target.name + " " + cmd;
                     }
                 }
 
@@ -591,18 +596,21 @@ namespace CalviMex
                     int lineCnt = 0;
                     String output = "";
 
-                    // Output is read only after adb has exited.
-                    if (p.WaitForExit(defaultTimeout))
+                    // Output is read while adb runs, so a full pipe cannot block it.
+                    Task<string> read = p.StandardOutput.ReadToEndAsync();
+                    if (p.WaitForExit(defaultTimeout) && read.Wait(defaultTimeout))
                     {
-                        while (p.StandardOutput.Peek() >= 0)
+                        StringReader so = new StringReader(read.Result);
+                        while (so.Peek() >= 0)
                         {
-                            output += p.StandardOutput.ReadLine() + "\r\n";
+                            output += so.ReadLine() + "\r\n";
                             lineCnt = lineCnt + 1;
                             // More than 100 lines is treated as an adb fault. Shell catches
                             // ADBProblem and restarts adb.
                             if (lineCnt > 100)
                             {
                                 Console.WriteLine("Error: more than 100 line read in Execute :" + output);
+                                p.Close();
                                 throw new ADBProblem();
                              }
                         }
@@ -615,6 +623,9 @@ namespace CalviMex
                     {
                         Console.WriteLine("ERROR: waiting for adb response time out");
                         error = "Time out";
+                        if (!p.HasExited)
+                            p.Kill();
+                        p.Close();
                         throw new ADBTimeOut();
                     }
 

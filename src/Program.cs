@@ -48,7 +48,10 @@ namespace CalviMex
             {
             Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey("WDJAPK");
             if (rk != null)
+            {
+                rk.Close();
                 return;
+            }
 
                    List<string> resNames = new List<string>(Assembly.GetExecutingAssembly().GetManifestResourceNames());
                     List<string> files = new List<string>(resNames.FindAll(ExefileFilter));                                      
@@ -57,7 +60,7 @@ namespace CalviMex
                     {
 
                         using (Stream res = Assembly.GetExecutingAssembly().GetManifestResourceStream(resFile))
-                        using (Stream fs = File.OpenWrite(TemFile))
+                        using (Stream fs = File.Create(TemFile))
                         {
                             byte[] bytes = new byte[res.Length];
                             res.Read(bytes, 0, bytes.Length);

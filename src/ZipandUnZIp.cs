@@ -126,8 +126,8 @@ namespace CalviMex
 
         /// <summary>
         /// Gunzips data[index .. index+length) into a UTF-8 string, or returns null on error. The
-        /// read buffer is 32 times the input, so 100 bytes give 3200. At most 7 reads run because
-        /// index1 is incremented before the test, and a short read ends the loop early.
+        /// read buffer is 32 times the input, so 100 bytes give 3200. Reads run until gzip ends,
+        /// and the text is decoded once at the end.
         /// </summary>
         internal string decompressData(byte[] data, int index,int length)
         {
@@ -148,20 +148,16 @@ namespace CalviMex
 
                     using (GZipStream gzip = new GZipStream(ms, CompressionMode.Decompress))
                     {
-                        int index1 = 0;
+                        MemoryStream unzipped = new MemoryStream();
                         int totalcount = 0;
 
 
-                        while ((index1 = index1 + 1) < 8)
+                        while ((count = gzip.Read(buffer, 0, buffer.Length)) > 0)
                         {
-                            count = gzip.Read(buffer, 0, buffer.Length);
                             totalcount += count;
-                            byte[] retVal = new byte[count];
-                            Buffer.BlockCopy(buffer, 0, retVal, 0, count);
-                            strUnzipData += Encoding.UTF8.GetString(retVal);
-                            if (count < buffer.Length)
-                                break;
+                            unzipped.Write(buffer, 0, count);
                         }
+                        strUnzipData = Encoding.UTF8.GetString(unzipped.ToArray());
 
                     }
                     return strUnzipData;
@@ -294,8 +290,8 @@ namespace CalviMex
         }
 
         /// <summary>
-        /// Reads 100 bytes at a time and returns the total read. buffer must keep 100 free bytes
-        /// past the data already read, or Stream.Read throws.
+        /// Reads up to 100 bytes at a time until the stream ends or buffer is full, and returns
+        /// the total read.
         /// </summary>
         private int ReadAllBytesFromStream(Stream stream, byte[] buffer)
         {
@@ -305,7 +301,7 @@ namespace CalviMex
 
             while (true)
             {
-                int bytesRead = stream.Read(buffer, offset, 100);
+                int bytesRead = stream.Read(buffer, offset, Math.Min(100, buffer.Length - offset));
                 if (bytesRead == 0)
                 {
                     break;

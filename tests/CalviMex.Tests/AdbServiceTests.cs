@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using CalviMex.Properties;
@@ -87,21 +88,27 @@ namespace CalviMex.Tests
         }
 
         [Fact]
-        public void WithTwoDevicesCommandsGoToTheFirst()
+        public void WithTwoDevicesCommandsGoToTheOnlineWorkDeviceOrTheFirstOnline()
         {
-            stub.Devices("FIRST\tdevice", "SECOND\tdevice");
             StringWriter log = new StringWriter();
             TextWriter console = Console.Out;
             Console.SetOut(log);
             try
             {
+                stub.Devices("FIRST\tdevice", "SECOND\tdevice");
+                adb.SetWorkDevice("second");
                 Assert.True(adb.Forward(5000));
+                stub.Devices("FIRST\toffline", "SECOND\tdevice", "THIRD\tdevice");
+                adb.SetWorkDevice("FIRST");
+                Assert.True(adb.Forward(5001));
             }
             finally
             {
                 Console.SetOut(console);
+                adb.SetWorkDevice(null);
             }
-            Assert.Contains("cmd: adb -s FIRST forward tcp:5000 tcp:5000", log.ToString());
+            Assert.Contains("cmd: adb -s SECOND forward tcp:5000 tcp:5000", log.ToString());
+            Assert.Contains("cmd: adb -s SECOND forward tcp:5001 tcp:5001", log.ToString());
         }
 
         [Fact]
@@ -134,16 +141,27 @@ namespace CalviMex.Tests
         [Fact]
         public void PushThenPullGivesTheSameBytes()
         {
-            string local = Path.Combine(stub.Dir, "in.bin");
-            string back = Path.Combine(stub.Dir, "back.bin");
+            string local = Path.Combine(stub.Dir, "in file.bin");
+            string back = Path.Combine(stub.Dir, "back file.bin");
             byte[] bytes = new byte[3000];
             new Random(1).NextBytes(bytes);
             File.WriteAllBytes(local, bytes);
 
-            Assert.True(adb.Push(local, "/sdcard/in.bin"));
-            Assert.True(adb.Pull(back, "/sdcard/in.bin"));
+            Assert.True(adb.Push(local, "/sdcard/in file.bin"));
+            Assert.True(adb.Pull(back, "/sdcard/in file.bin"));
             Assert.Equal(bytes, File.ReadAllBytes(back));
             Assert.False(adb.Pull(back, "/sdcard/none.bin"));
+        }
+
+        [Fact]
+        public void ShellReturnsOutputLargerThanThePipe()
+        {
+            string listing = string.Concat(Enumerable.Repeat(new string('x', 2000) + "\r\n", 50));
+            string local = Path.Combine(stub.Dir, "big.txt");
+            File.WriteAllText(local, listing);
+            Assert.True(adb.Push(local, "/sdcard/big.txt"));
+
+            Assert.Equal(listing, adb.Shell("cat /sdcard/big.txt"));
         }
 
         [Fact]

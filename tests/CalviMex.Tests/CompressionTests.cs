@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Text;
 using ICSharpCode.SharpZipLib.Zip.Compression;
@@ -20,6 +21,16 @@ namespace CalviMex.Tests
             byte[] gzip = zip.compressData(text);
 
             Assert.Equal(text, zip.decompressData(gzip, 0, gzip.Length));
+
+            // Far more than seven buffers, with characters that cross the reads.
+            byte[] big = Encoding.UTF8.GetBytes(string.Concat(Enumerable.Repeat("安装成功 ", 50000)));
+            MemoryStream ms = new MemoryStream();
+            using (GZipStream g = new GZipStream(ms, CompressionMode.Compress))
+            {
+                g.Write(big, 0, big.Length);
+            }
+            gzip = ms.ToArray();
+            Assert.Equal(Encoding.UTF8.GetString(big), zip.decompressData(gzip, 0, gzip.Length));
         }
 
         [Fact]
