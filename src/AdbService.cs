@@ -12,7 +12,7 @@ namespace CalviMex
 
     /// <summary>
     /// Singleton wrapper around adb.exe in the application folder. Almost every operation first
-    /// runs `adb devices` through UPDateDevicesStatus, and device-bound commands list devices again
+    /// runs `adb devices` through UpdateDevicesStatus, and device-bound commands list devices again
     /// inside Execute, so one call can start several adb processes. The device lists, timeout,
     /// error and trace are shared instance state that every call changes, with no locking.
     /// </summary>
@@ -130,7 +130,7 @@ namespace CalviMex
         /// </summary>
         internal bool Forward(int port)
         {
-            if (!UPDateDevicesStatus())
+            if (!UpdateDevicesStatus())
                 return false;
 
             string cmd = "forward tcp:"+ port +" tcp:"+ port;
@@ -195,7 +195,7 @@ namespace CalviMex
         /// </summary>
         internal APK_STATE IsUpdateNeeded(string pkg, Int64 len, DateTime d)
         {
-            if (!UPDateDevicesStatus())//check if the device is availbale
+            if (!UpdateDevicesStatus())//check if the device is availbale
             {
                 Console.WriteLine(" Error: No device is available to check apk updation");
                 return APK_STATE.NO_DEVICE;
@@ -233,7 +233,7 @@ namespace CalviMex
         /// </summary>
         internal string Shell(string cmd)
         {
-            if (!UPDateDevicesStatus())
+            if (!UpdateDevicesStatus())
                 return null;
 
             cmd = "shell " + cmd;
@@ -271,7 +271,7 @@ namespace CalviMex
 
             error = CalviMex.Properties.Resources.INSTALL_FAILED_UNKOWNED_ERROR;
 
-            if (!UPDateDevicesStatus())
+            if (!UpdateDevicesStatus())
             {
                 error = CalviMex.Properties.Resources.INSTALL_DEVICES_NOT_FOUND;
                 trace +="no available device to install the apk\r\n";
@@ -359,7 +359,7 @@ namespace CalviMex
         /// </summary>
         internal bool UnInstall(string pkg)
         {
-            if (!UPDateDevicesStatus())
+            if (!UpdateDevicesStatus())
                 return false;
 
             string str = null;
@@ -392,7 +392,7 @@ namespace CalviMex
 
         internal bool Kill(string apk)
         {
-            if (!UPDateDevicesStatus())
+            if (!UpdateDevicesStatus())
                 return false;
 
             string cmd = "shell am force-stop " + apk;
@@ -421,7 +421,7 @@ namespace CalviMex
         /// </summary>
         internal bool StartUp(string intent,ref string device)
         {
-            if (!UPDateDevicesStatus())
+            if (!UpdateDevicesStatus())
                 return false;
 
             device = workDevice;
@@ -451,7 +451,7 @@ namespace CalviMex
         /// </summary>
         internal bool Push(string local,string remote)
         {
-            if (!UPDateDevicesStatus())
+            if (!UpdateDevicesStatus())
                 return false;
 
             string cmd = "push \"" + local + "\" \"" + remote + "\"";
@@ -478,7 +478,7 @@ namespace CalviMex
         /// </summary>
         internal bool Pull(string local, string remote)
         {
-            if (!UPDateDevicesStatus())
+            if (!UpdateDevicesStatus())
                 return false;
 
             string cmd = "pull \""+ remote +"\" \""+ local + "\"";
@@ -656,7 +656,7 @@ namespace CalviMex
         /// Refreshes the device lists only. The result reduces to whether a handset or emulator is
         /// online.
         /// </summary>
-        internal bool UPDateDevicesStatus()
+        internal bool UpdateDevicesStatus()
         {
             DEVICE_STATUS ret = GetDevicesStatus();
 

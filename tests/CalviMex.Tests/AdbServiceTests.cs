@@ -76,14 +76,14 @@ namespace CalviMex.Tests
         public void DeviceStatusFollowsTheListedDevices()
         {
             stub.Devices();
-            Assert.False(adb.UPDateDevicesStatus());
+            Assert.False(adb.UpdateDevicesStatus());
             stub.Devices("HT01\toffline");
-            Assert.False(adb.UPDateDevicesStatus());
+            Assert.False(adb.UpdateDevicesStatus());
             stub.Devices("emulator-5556\tdevice");
-            Assert.True(adb.UPDateDevicesStatus());
+            Assert.True(adb.UpdateDevicesStatus());
             Assert.Equal(AdbService.DEVICE_TYPE.EMULATOR, adb.GetAvailableDevices()[0].type);
             stub.Devices("HT02\tdevice");
-            Assert.True(adb.UPDateDevicesStatus());
+            Assert.True(adb.UpdateDevicesStatus());
             Assert.Equal(AdbService.DEVICE_TYPE.HANDSET, adb.GetAvailableDevices()[0].type);
         }
 
