@@ -11,21 +11,21 @@ namespace CalviMex
 
             // The comparisons are strictly greater, so exactly 1024 bytes prints as "1024Bytes"
             // and 1048576 prints as "1024.00K".
-            if (space > Convert.ToInt64(1024 * 1024 * 1024 ))
+            if (space > 1024 * 1024 * 1024)
             {
                 // Dividing by a double keeps the fraction: 1610612736 bytes gives 1.50 and prints
                 // "1.50G".
-                double GBSpace = Convert.ToDouble(space / (1024 * 1024 * 1024.0));
+                double GBSpace = space / (1024 * 1024 * 1024.0);
                 result = GBSpace.ToString("0.00") + "G";
             }
-            else if (space > Convert.ToInt64(1024 * 1024))
+            else if (space > 1024 * 1024)
             {
-                double MSpace = Convert.ToDouble(space / (1024 * 1024.0));
+                double MSpace = space / (1024 * 1024.0);
                 result = MSpace.ToString("0.00") + "M";
             }
-            else if (space > Convert.ToInt64(1024))
+            else if (space > 1024)
             {
-                double KSpace = Convert.ToDouble((space / 1024.0));
+                double KSpace = space / 1024.0;
                 result = KSpace.ToString("0.00") + "K";
             }
             else {

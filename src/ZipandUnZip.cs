@@ -270,7 +270,7 @@ namespace CalviMex
                        
                         ms.Position = 0;
 
-                        int length = (int)indata <<4;
+                        int length = indata <<4;
                         byte[] data = new byte[length];
                         ReadAllBytesFromStream(decompressionStream, data);
 
