@@ -237,13 +237,10 @@ namespace CalviMex
                 return null;
 
             cmd = "shell " + cmd;
-            string str = null;
             try
             {
 
-                str = Execute(cmd, true);
-
-                return str;
+                return Execute(cmd, true);
             }
             catch (ADBProblem)
             {
@@ -649,8 +646,7 @@ namespace CalviMex
 
         private bool IsADBexist()
         {
-            bool b = System.IO.File.Exists(Application.StartupPath + "\\adb.exe");
-            return b;
+            return System.IO.File.Exists(Application.StartupPath + "\\adb.exe");
         }
         /// <summary>
         /// Refreshes the device lists only. The result reduces to whether a handset or emulator is

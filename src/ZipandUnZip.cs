@@ -149,12 +149,10 @@ namespace CalviMex
                     using (GZipStream gzip = new GZipStream(ms, CompressionMode.Decompress))
                     {
                         MemoryStream unzipped = new MemoryStream();
-                        int totalcount = 0;
 
 
                         while ((count = gzip.Read(buffer, 0, buffer.Length)) > 0)
                         {
-                            totalcount += count;
                             unzipped.Write(buffer, 0, count);
                         }
                         strUnzipData = Encoding.UTF8.GetString(unzipped.ToArray());
@@ -179,16 +177,7 @@ namespace CalviMex
                 using (MemoryStream ms = new MemoryStream())
                 {
 
-                    byte[] inData;
-
-                    byte[] src = System.Text.Encoding.Default.GetBytes(data);
-
-                    inData = new byte[src.Length];
-
-                    Buffer.BlockCopy(src, 0, inData, 0, inData.Length);
-
-                    ms.Position = 0;
-                    int count = 0;
+                    byte[] inData = System.Text.Encoding.Default.GetBytes(data);
 
                     using (GZipStream gzip = new GZipStream(ms, CompressionMode.Compress))
                     {
@@ -199,16 +188,9 @@ namespace CalviMex
                         // closed stream.
                         gzip.Close();
 
-                        inData = ms.ToArray();
-                        count = inData.Length;
-
                     }
 
-                    byte[] rettmp = new byte[count];
-
-                    Buffer.BlockCopy(inData, 0, rettmp, 0, count);
-
-                    return rettmp;
+                    return ms.ToArray();
                 }
             }
             catch (Exception e)
