@@ -83,7 +83,7 @@ namespace CalviMex
                                 {
 
                                     int size = 2048;
-                                    byte[] data = new byte[2048];
+                                    byte[] data = new byte[size];
                                     while (true)
                                     {
                                         // ZipInputStream.Read returns 0 at the end of the current
@@ -346,7 +346,7 @@ namespace CalviMex
 
             int len;
 
-            while ((len = input.Read(buffer, 0, 2000)) > 0)
+            while ((len = input.Read(buffer, 0, buffer.Length)) > 0)
 
             {
 
