@@ -225,9 +225,9 @@ namespace CalviMex
                                 // mapped.
                                 for (int i = 0; i < xmlReader.AttributeCount; i++)
                                 {
-                                    string i_p = PermissonDesp(xmlReader.GetAttribute(i));
-                                    if (i_p != null)
-                                        perssion.Add(i_p);
+                                    string description = PermissonDesp(xmlReader.GetAttribute(i));
+                                    if (description != null)
+                                        perssion.Add(description);
                                 }
                             }
                             else if (xmlReader.Name.Equals("uses-sdk"))
